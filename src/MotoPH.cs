@@ -37,7 +37,7 @@ public class MotoPH : MonoBehaviour {
         if (tex_nul()) { return; }
         draw_sound();
         draw_exit();
-        if (!is_hide) { return; }
+        if (is_hide) { return; }
         draw_back();
         draw_close();
         draw_coins();
@@ -178,6 +178,7 @@ public class MotoPH : MonoBehaviour {
 
     public void addC(string str) {
         int add_coins = int.Parse(str);
+        PlayerPrefs.SetInt("TotalEarning", PlayerPrefs.GetInt("TotalEarning") + add_coins);
     }
 
     private void init_rect() {
@@ -220,7 +221,7 @@ public class MotoPH : MonoBehaviour {
         }
     }
     public void show_delay() {
-        Invoke("show", 5f);
+        Invoke("SSB", 5f);
     }
     public void SSAD() {
         is_show_sound = true;
