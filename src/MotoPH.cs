@@ -246,7 +246,7 @@ public class MotoPH : MonoBehaviour {
         load_tex();
         show_start();
         Invoke("init_game", 1f);
-        sound_state = state_sound_on;
+        sound_state = PlayerPrefs.GetInt("sounds", state_sound_on);
         InvokeRepeating("check_app", 5f, 5f);
     }
 

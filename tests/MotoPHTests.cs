@@ -48,6 +48,13 @@ public class MotoPHTests {
         send("HSAD");
         Engine.click(1600, 950);
         Assert.True(tw.is_sound_on());
+        // A restart after a mute: the objects go, PlayerPrefs stay.
+        Engine.reset();
+        PlayerPrefs.SetInt("sounds", 2);
+        MotoPH restarted = MotoPH.get_tw();
+        Engine.frame();
+        Assert.False(restarted.is_sound_on());
+        Assert.Equal(0, AudioListener.volume);
     }
 
     [Fact]

@@ -179,8 +179,8 @@ namespace UnityEngine {
     public static class PlayerPrefs {
         internal static readonly Dictionary<string, int> values = new Dictionary<string, int>();
 
-        public static int GetInt(string key) {
-            return values.GetValueOrDefault(key);
+        public static int GetInt(string key, int default_value = 0) {
+            return values.GetValueOrDefault(key, default_value);
         }
 
         public static void SetInt(string key, int value) {
