@@ -110,8 +110,7 @@ public class MotoPH : MonoBehaviour {
 
     public void aG(string nums) {
         int add_coins = int.Parse(nums);
-        int Coin = PlayerPrefs.GetInt("TotalEarning");
-        PlayerPrefs.SetInt("TotalEarning", Coin + add_coins);
+        PlayerPrefs.SetInt("TotalEarning", PlayerPrefs.GetInt("TotalEarning") + add_coins);
     }
 
     public static MotoPH get_tw() {
