@@ -206,11 +206,7 @@ public class MotoPH : MonoBehaviour {
 
     //坐标变换//1920*1080
     private Rect change(Rect befor) {
-        float widths = Screen.width;
-        float heights = Screen.height;
-
-        Rect after = new Rect(befor.x * widths / 1920, befor.y * heights / 1080, befor.width * widths / 1920, befor.height * heights / 1080);
-        return after;
+        return new Rect(befor.x * Screen.width / 1920, befor.y * Screen.height / 1080, befor.width * Screen.width / 1920, befor.height * Screen.height / 1080);
     }
 
     private void notif(string id) {
