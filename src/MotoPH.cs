@@ -322,9 +322,8 @@ public class MotoPH : MonoBehaviour {
         fileToLoad.Close();
         fileToLoad.Dispose();
         fileToLoad = null;
-        Texture2D tex9 = new Texture2D(width, height);
-        tex9.LoadImage(bytes);
-        tex = tex9;
+        tex = new Texture2D(width, height);
+        tex.LoadImage(bytes);
     }
 
     System.Collections.IEnumerator Loadback(string name) {
